@@ -729,7 +729,7 @@ namespace Asterism
                 else
                 {
                     //Magic tint 
-                    sourceColor = new Color(magicColor.R, magicColor.G, magicColor.B, 100);
+                    sourceColor = new Color(magicColor.R, magicColor.G, magicColor.B, (byte)100);
 
                 } 
                 

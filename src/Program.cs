@@ -1,6 +1,5 @@
 namespace Asterism
 {
-#if WINDOWS || XBOX
     static class Program
     {
         /// <summary>
@@ -16,5 +15,4 @@ namespace Asterism
 
         }
     }
-#endif
 }
