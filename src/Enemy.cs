@@ -86,18 +86,17 @@ namespace Asterism
                 alive = 1;
                 //Plays sound at its position
                 SoundEngine.PlaySound("kill enemy", rect.X + rect.Width / 2);
+
+                //Calls the particle generation 50 times at death animation, once a death, as
+                //Kill runs every frame that a dead enemy still touches a razor
+                for(int i = 0; i <50; i++)
+                {
+                    GenerateNewParticle();
+                }
             }
 
             //Sets animatio to death animation
             sprite.SetAnimation("death");
-            
-            //Calls the particle generation 50 times at death animation
-            for(int i = 0; i <50; i++)
-            {
-                // The result is not stored in any list, and the local values are discarded, so
-                // these calls add no particles to the enemy's list.
-                GenerateNewParticle();
-            }
         }
         //Computes the values for a new particle
         public void GenerateNewParticle()
@@ -127,6 +126,8 @@ namespace Asterism
             int ttl = 40 + random.Next(20);
             //Wether the particle will respawn after it has died
             bool respawn = true;
+
+            particles.Add(new Particle(particleTexture, position, velocity, angle, angularVelocity, color, size, ttl, respawn));
         }
 
         //Simnply returns wether the enemy is dead
@@ -253,8 +254,6 @@ namespace Asterism
             //if time to live is zero
             for(int i = 0; i < particles.Count; i++)
             {
-                // This list is never added to in the shown code, so in practice the loop only
-                // handles particles added from elsewhere.
                 particles[i].Update();
                 // Backward step after removal for the same reason as in Object.Update.
                 if (!(particles[i].TTL > 0))

@@ -209,9 +209,9 @@ namespace Asterism
                     currcheckPoint = cp;
                 }
             }
-            // The right bound is the level width scaled by the integer screenHeight/480 ratio plus
-            // half a screen; at 720 high the ratio truncates to 1, not 1.5.
-            player.Update(playerCollisionables, currcheckPoint, levelWidth * (int)((double)GameConst.ScreenHeight / 480) + GameConst.ScreenWidth/2 );
+            // The right bound is the level width scaled by screenHeight/480, as in MoveCam, plus half
+            // a screen.
+            player.Update(playerCollisionables, currcheckPoint, (int)(levelWidth * ((double)GameConst.ScreenHeight / 480)) + GameConst.ScreenWidth/2 );
            player.Update(gravityDown, gravitySwitchEnabled);
            player.UpdateKey(cloneEnabled);
            player.CheckDoors(this);
@@ -404,6 +404,7 @@ namespace Asterism
             //destroy everything in world
             gameObjects.Clear();
             floorPieces.Clear();
+            checkPoints.Clear();
 
             gameObjects = ReadLevel.CreateLevel(levelName, ref levelWidth, ref numStars, ref gravitySwitchEnabled, ref cloneEnabled, ref checkPoints, ref floorPieces);
 

@@ -1055,9 +1055,8 @@ namespace Asterism
         {
             // Draws the hat above the player
             Rectangle r = new Rectangle(rect.X, rect.Top - GameConst.ScreenHeight / 240, rect.Width, rect.Height);
-            // This draws with the player's texture rather than hatTexture, offset up by one 240th
-            // of the screen height.
-            hatSprite.Draw(spriteBatch, texture, r, Color.White, !facingRight, !gravityDown);
+            // Offset up by one 240th of the screen height.
+            hatSprite.Draw(spriteBatch, hatTexture, r, Color.White, !facingRight, !gravityDown);
         }
     }
 }

@@ -12,7 +12,9 @@ namespace Asterism
     using System.IO;
     class SavedValues
     {
-        static string savePath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+        // DoNotVerify: the folder is named even where it does not exist yet (on Linux it is
+        // ~/Documents); Save creates it.
+        static string savePath = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify);
         static string folderName = "Asterism";
         static string fileName = "save.aster";
         public static int w1Stars = 0;
@@ -40,15 +42,15 @@ namespace Asterism
         }
         public static void Save()
         {
-            if (!Directory.Exists(savePath + @"\" + folderName))
+            if (!Directory.Exists(Path.Combine(savePath, folderName)))
             {
-                Directory.CreateDirectory(savePath + @"\" + folderName);
+                Directory.CreateDirectory(Path.Combine(savePath, folderName));
             }
             // Any earlier save is deleted, so the file always holds only this write.
-            if (File.Exists(savePath + @"\" + folderName + @"\" + fileName))
-                File.Delete(savePath + @"\" + folderName + @"\" + fileName);
+            if (File.Exists(Path.Combine(savePath, folderName, fileName)))
+                File.Delete(Path.Combine(savePath, folderName, fileName));
 
-            StreamWriter sw = new StreamWriter(savePath + @"\" + folderName + @"\" + fileName);
+            StreamWriter sw = new StreamWriter(Path.Combine(savePath, folderName, fileName));
             sw.WriteLine(w1Stars);
             sw.WriteLine(w2Stars);
             sw.WriteLine(w3Stars);
@@ -69,12 +71,12 @@ namespace Asterism
 
         public static void Load()
         {
-            if (File.Exists(savePath + @"\" + folderName + @"\" + fileName))
+            if (File.Exists(Path.Combine(savePath, folderName, fileName)))
             {
                 // The grid is rebuilt entirely from the file, so its row count and row lengths
                 // follow what was saved, not the 16x10 from Init.
                 stars.Clear();
-                StreamReader sr = new StreamReader(savePath + @"\" + folderName + @"\" + fileName);
+                StreamReader sr = new StreamReader(Path.Combine(savePath, folderName, fileName));
                 // A missing or non-numeric line makes int.Parse throw.
                 w1Stars = int.Parse(sr.ReadLine());
                 w2Stars = int.Parse(sr.ReadLine());

@@ -41,8 +41,6 @@ namespace Asterism
 
             MediaPlayer.Volume = (float)(GameConst.musicVolume / 100.0);
             SoundEffect.MasterVolume = (float)(GameConst.soundVolume / 100.0);
-			MediaPlayer.Volume = 100;
-			SoundEffect.MasterVolume = .25f;
         }
 
         public static void LoadSounds(Microsoft.Xna.Framework.Content.ContentManager Content)
@@ -108,6 +106,7 @@ namespace Asterism
             {
                 if (mNames[i] == name)
                 {
+                    MediaPlayer.Play(songs[i]);
                     found = true;
                     break;
                 }
