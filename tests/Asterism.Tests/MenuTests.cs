@@ -54,6 +54,20 @@ namespace Asterism.Tests
         /// Runs a frame and reads it back. SDL's offscreen surface keeps its first size, 800 by
         /// 480, so only the frame's lower left 800 by 480 pixels read back.
         /// </summary>
+        /// <summary>
+        /// Options, Gameplay, then confirm on the first row (Left), each once its timer allows:
+        /// the menu now waits for the new key.
+        /// </summary>
+        void CaptureKeyForLeft()
+        {
+            Press(Input.down);
+            Press(Input.jump);
+            Press(Input.jump);
+            Wait(20);
+            Press(Input.jump);
+            Wait(20);
+        }
+
         Color[] Frame()
         {
             fixture.Game.RunOneFrame();
@@ -133,12 +147,7 @@ namespace Asterism.Tests
             Paused = true;
             try
             {
-                Press(Input.down);
-                Press(Input.jump);
-                Press(Input.jump);
-                Wait(20);
-                Press(Input.jump);
-                Wait(20);
+                CaptureKeyForLeft();
 
                 Press(Keys.Z);
                 Assert.Equal(255, GameFixture.Get<int>(menu, "whoopsTimer"));
@@ -166,12 +175,7 @@ namespace Asterism.Tests
         public void BackLeavesARebindUnapplied()
         {
             Paused = true;
-            Press(Input.down);
-            Press(Input.jump);
-            Press(Input.jump);
-            Wait(20);
-            Press(Input.jump);
-            Wait(20);
+            CaptureKeyForLeft();
             Press(Keys.A);
             Press(Input.swap);
 
