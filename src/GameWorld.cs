@@ -53,7 +53,7 @@ namespace Asterism
         bool newClone = false;
 
         Texture2D headerTexture;
-        Texture2D springHeader, summerHeader, autumnHeader;
+        Texture2D springHeader, summerHeader, autumnHeader, winterHeader;
 
         int worldStars = 0;
         int s = 0;
@@ -80,10 +80,12 @@ namespace Asterism
             springHeader = Content.Load<Texture2D>("Textures//spring");
             summerHeader = Content.Load<Texture2D>("Textures//summer");
             autumnHeader = Content.Load<Texture2D>("Textures//autumn");
+            winterHeader = Content.Load<Texture2D>("Textures//winter");
 
             w1Stars = ReadLevel.GetStarsWorld(1);
             w2Stars = ReadLevel.GetStarsWorld(2);
             w3Stars = ReadLevel.GetStarsWorld(3);
+            w4Stars = ReadLevel.GetStarsWorld(4);
 
             starAnim = new Animation(Content.Load<Texture2D>("SpriteSheets//star"), 1, 3);
             starAnim.AddAnimation(0, 3, "default", -5, 4);
@@ -757,6 +759,12 @@ namespace Asterism
                 headerTexture = autumnHeader;
                 worldStars = w3Stars;
                 s = SavedValues.w3Stars;
+            }
+            else if (player.DoorLink == "w4l1" && currLevel == "hub")
+            {
+                headerTexture = winterHeader;
+                worldStars = w4Stars;
+                s = SavedValues.w4Stars;
             }
 
             //draw texture

@@ -33,6 +33,31 @@ namespace Asterism.Tests
         }
 
         [Fact]
+        public void HubHeaderAtTheWorld4DoorShowsWorld4sStarsNotWorld3s()
+        {
+            fixture.World.LoadLevel("hub");
+            SavedValues.w4Stars = 2;
+            try
+            {
+                foreach (string link in new[] { "w3l1", "w4l1" })
+                {
+                    Door door = fixture.All<Door>().Single(d => d.LinkedLevel == link);
+                    fixture.Player.SetPos(door.Rect.X, fixture.Player.Rect.Y);
+                    fixture.Game.RunOneFrame();
+                }
+
+                Assert.Equal(ReadLevel.GetStarsWorld(4), GameFixture.Get<int>(fixture.World, "worldStars"));
+                Assert.NotEqual(ReadLevel.GetStarsWorld(3), ReadLevel.GetStarsWorld(4));
+                Assert.Equal(2, GameFixture.Get<int>(fixture.World, "s"));
+                Assert.Same(GameFixture.Get<object>(fixture.World, "winterHeader"), GameFixture.Get<object>(fixture.World, "headerTexture"));
+            }
+            finally
+            {
+                SavedValues.w4Stars = 0;
+            }
+        }
+
+        [Fact]
         public void EveryMapParsesAndCountsItsStarsAndTogetherTheyHoldEveryKindOfObject()
         {
             var kinds = new HashSet<Type>();
