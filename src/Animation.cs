@@ -118,17 +118,22 @@ namespace Asterism
 
         public void Draw(SpriteBatch spriteBatch, Texture2D tex, Rectangle dest, Color color, bool flipHorizontally, bool flipVertically)
         {
+            spriteBatch.Draw(tex, dest, GetSourceRect(), color, 0, Vector2.Zero, Flip(flipHorizontally, flipVertically), 0);
+        }
+
+        // The SpriteEffects that mirror a frame; Particle's translucent copies use it too.
+        public static SpriteEffects Flip(bool horizontally, bool vertically)
+        {
             SpriteEffects effects = SpriteEffects.None;
-            if (flipHorizontally)
+            if (horizontally)
             {
                 effects |= SpriteEffects.FlipHorizontally;
             }
-            if (flipVertically)
+            if (vertically)
             {
                 effects |= SpriteEffects.FlipVertically;
             }
-
-            spriteBatch.Draw(tex, dest, GetSourceRect(), color, 0, Vector2.Zero, effects, 0);
+            return effects;
         }
     }
 }

@@ -62,18 +62,8 @@ namespace Asterism
         /// </summary>
         public void DrawTrans(SpriteBatch spriteBatch, Rectangle source, bool flipH, bool flipV, int width, int size)
         {
-            SpriteEffects effects = SpriteEffects.None;
-            if (flipH)
-            {
-                effects |= SpriteEffects.FlipHorizontally;
-            }
-            if (flipV)
-            {
-                effects |= SpriteEffects.FlipVertically;
-            }
-
             Rectangle dest = new Rectangle((int)position.X - size / 2, (int)position.Y - size / 2, size, size);
-            spriteBatch.Draw(texture, dest, source, color * 0.5f, angle, Vector2.Zero, effects, 0);
+            spriteBatch.Draw(texture, dest, source, color * 0.5f, angle, Vector2.Zero, Animation.Flip(flipH, flipV), 0);
         }
     }
 }
