@@ -65,6 +65,8 @@ namespace Asterism
         public Rectangle Rect { get { return rect; } }
         //Getter for boolean if colliding with platform should occur
         public bool IgnorePlatform { get { return ignorePlatform; } }
+        //Getter for the direction of gravity, true for down
+        public bool GravityDown { get { return gravityDown; } }
         //Getter and setter for current layer of object
         public int CurrentLayer 
         { 
@@ -123,9 +125,9 @@ namespace Asterism
                 //Check if adjacent
                 if (this.Adjacent(go) && this != go)
                 {
-                    // A fixed velocity of 10 widens the landing band to 35 pixels past the top
-                    // edge when gravity is down.
-                    if (this.CollidesOnTop(go, 10))
+                    // A fixed speed of 10 toward the surface, negative when gravity is up,
+                    // widens the landing band to 35 pixels past its edge.
+                    if (this.CollidesOnTop(go, gravityDown ? 10 : -10))
                     {
                         // Any single adjacent object touching from above is enough; later objects
                         // cannot clear the flag.

@@ -152,6 +152,44 @@ namespace Asterism.Tests
         }
 
         [Fact]
+        public void LeverCarriesAnEnemySidewaysAndAKeyHangingUnderItsPlatformWhereGravityIsUp()
+        {
+            fixture.LoadMap("w1l1", GameFixture.Map(false, false, (5, "0,400,300,1,300,500"), (7, "0,200,362,1"),
+                (15, "0,420,200,1,10,False")));
+            Lever lever = fixture.All<Lever>().Single();
+            PlatformHorizontal across = fixture.All<PlatformHorizontal>().Single();
+            Enemy enemy = fixture.All<Enemy>().Single();
+            for (int i = 0; i < 60 && enemy.Rect.Bottom != across.Rect.Top + 1; i++)
+            {
+                fixture.Frames(1);
+            }
+            Assert.False(enemy.IsDead());
+
+            // Riding, the enemy keeps its place on the platform but for its own 3-pixel walk left.
+            int onPlatform = enemy.Rect.X - across.Rect.X;
+            lever.UpHeld = true;
+            fixture.Frames(1);
+            Assert.Equal(onPlatform - 3, enemy.Rect.X - across.Rect.X);
+            lever.DownHeld = true;
+            fixture.Frames(1);
+            Assert.Equal(onPlatform - 6, enemy.Rect.X - across.Rect.X);
+
+            fixture.LoadMap("w4l1", GameFixture.Map(true, false, (6, "1,400,200,1,100,300"), (7, "0,200,362,1"), (13, "1,430,300")));
+            lever = fixture.All<Lever>().Single();
+            PlatformVertical upDown = fixture.All<PlatformVertical>().Single();
+            Key key = fixture.All<Key>().Single();
+            fixture.Frames(30);
+            Assert.Equal(upDown.Rect.Bottom - 1, key.Rect.Top);
+
+            for (int i = 0; i < 10; i++)
+            {
+                lever.DownHeld = true;
+                fixture.Frames(1);
+            }
+            Assert.Equal(upDown.Rect.Bottom - 1, key.Rect.Top);
+        }
+
+        [Fact]
         public void EnemyComesOutOfItsSpawnerWalksTurnsAtAWallAndDiesWhenStomped()
         {
             fixture.LoadMap("w1l1", GameFixture.Map(false, false, (8, "0,300,392,False.0,700,392,False"), (15, "0,450,150,1,10,True")));
