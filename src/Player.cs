@@ -412,6 +412,7 @@ namespace Asterism
             int distTop = 0, dist = 0, ladderPos = 0;
             overDoor = false;
             door = null;
+            doorLink = "";
 
             // This loop sets booleans to tell if the player is colliding in 1 of 4 directions
             foreach (Object o in collidingObjects)
@@ -605,7 +606,6 @@ namespace Asterism
                 }
 
                 // Go through doors
-                doorLink = "";
                 if (o is Door)
                 {
                     if (Colliding(o))
@@ -813,13 +813,13 @@ namespace Asterism
                     // Gravity is added at a tenth of its value per frame, which is 0.9 at 480
                     // pixels, with its sign set by the direction.
                     velocity.Y += (float)(gravity / 10.0);
-                    // The cap only limits speed against gravity, such as a rising jump. Speed
-                    // along gravity is not limited here.
-                    if (velocity.Y > maxYVelocity && !gravityDown)
+                    // The cap limits speed both along gravity, a fall, and against it, such as a
+                    // rising jump.
+                    if (velocity.Y > maxYVelocity)
                     {
                         velocity.Y = maxYVelocity;
                     }
-                    else if (velocity.Y < -maxYVelocity && gravityDown)
+                    else if (velocity.Y < -maxYVelocity)
                     {
                         velocity.Y = -maxYVelocity;
                     }

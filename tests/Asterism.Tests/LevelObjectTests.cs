@@ -45,6 +45,18 @@ namespace Asterism.Tests
             player.XVeloc = 10;
             fixture.Frames(10);
             Assert.True(player.Rect.Right <= wall.Rect.Left + 1);
+
+            // A long fall stops speeding up at the top speed, 23 scaled to 34
+            player.SetPos(300, -3000);
+            player.XVeloc = 0;
+            float fastest = 0;
+            for (int i = 0; i < 150; i++)
+            {
+                fixture.Frames(1);
+                fastest = System.Math.Max(fastest, player.YVeloc);
+            }
+            Assert.Equal(34, fastest);
+            Assert.Equal(649, player.Rect.Bottom);
         }
 
         [Fact]
