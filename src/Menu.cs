@@ -476,7 +476,7 @@ namespace Asterism
             menuItems.Add(new MenuItem(true, new Rectangle(18, 13, 35, 35), box));
             menuItems.Add(new MenuItem(false, new Vector2(20, 13), "100"));
 
-            menuItems[7].Deselect();
+            menuItems[8].Deselect();
             menuItems[12].Select();
             menuItems[7].Lock();
             menuItems[8].Lock();
@@ -543,8 +543,8 @@ namespace Asterism
         }
 
         /// <summary>
-        /// Compares against the six applied bindings in Input, not the pending copies, and ignores
-        /// esc. Returns on the first match.
+        /// Compares against the six applied bindings in Input and the six pending copies, so two
+        /// actions never share a key after APPLY, and ignores esc. Returns on the first match.
         /// </summary>
         public bool InUse(Keys key)
         {
@@ -555,7 +555,12 @@ namespace Asterism
             use.Add(Input.down);
             use.Add(Input.jump);
             use.Add(Input.swap);
-
+            use.Add(up);
+            use.Add(left);
+            use.Add(right);
+            use.Add(down);
+            use.Add(jump);
+            use.Add(swap);
 
             foreach (Keys k in use)
                 if (key == k)

@@ -73,7 +73,7 @@ namespace Asterism
             {
                 if (vect == Vector2.Zero)
                 {
-                    return rect.X + rect.Width * (GameConst.ScreenHeight / 480.0) / (GameConst.ScreenWidth / 30.00) + offset / 30.00;
+                    return rect.X + rect.Width * (GameConst.ScreenWidth / 800.0) / (GameConst.ScreenWidth / 30.00) + offset / 30.00;
                 }
                 else
                 {
@@ -105,8 +105,8 @@ namespace Asterism
             {
                 if (vect == Vector2.Zero)
                 {
-                    // Integer division: a height under 30 adds nothing to Top.
-                    return rect.Y + rect.Height / 30; 
+                    // The height is in design pixels, 16 to a grid row of a 480-pixel screen.
+                    return rect.Y + rect.Height / 16.0; 
                 }
                 else
                 {

@@ -51,10 +51,6 @@ namespace Asterism.Tests
         }
 
         /// <summary>
-        /// Runs a frame and reads it back. SDL's offscreen surface keeps its first size, 800 by
-        /// 480, so only the frame's lower left 800 by 480 pixels read back.
-        /// </summary>
-        /// <summary>
         /// Options, Gameplay, then confirm on the first row (Left), each once its timer allows:
         /// the menu now waits for the new key.
         /// </summary>
@@ -68,6 +64,10 @@ namespace Asterism.Tests
             Wait(20);
         }
 
+        /// <summary>
+        /// Runs a frame and reads it back. SDL's offscreen surface keeps its first size, 800 by
+        /// 480, so only the frame's lower left 800 by 480 pixels read back.
+        /// </summary>
         Color[] Frame()
         {
             fixture.Game.RunOneFrame();
@@ -152,6 +152,14 @@ namespace Asterism.Tests
                 Press(Keys.Z);
                 Assert.Equal(255, GameFixture.Get<int>(menu, "whoopsTimer"));
                 Press(Keys.A);
+                // A is now Left's, though not yet applied, so Right cannot take it too.
+                Press(Input.down);
+                Press(Input.jump);
+                Wait(20);
+                GameFixture.Set(menu, "whoopsTimer", 0);
+                Press(Keys.A);
+                Assert.Equal(255, GameFixture.Get<int>(menu, "whoopsTimer"));
+                Press(Keys.D);
                 for (int i = 0; i < 6; i++)
                 {
                     Press(Input.down);
@@ -159,6 +167,7 @@ namespace Asterism.Tests
                 Press(Input.jump);
 
                 Assert.Equal(Keys.A, Input.left);
+                Assert.Equal(Keys.D, Input.right);
                 // Back on the options page, the new left key moves from Audio to Gameplay.
                 Press(Input.right);
                 Press(Keys.A);
@@ -168,6 +177,7 @@ namespace Asterism.Tests
             finally
             {
                 Input.left = Keys.Left;
+                Input.right = Keys.Right;
             }
         }
 
