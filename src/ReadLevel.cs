@@ -35,7 +35,7 @@ namespace Asterism
             List<Object> levelItems = new List<Object>();
             int starCount = 0;
 
-            StreamReader reader = new StreamReader(TitleContainer.OpenStream(path + filename + ".txt"));
+            using StreamReader reader = new StreamReader(TitleContainer.OpenStream(path + filename + ".txt"));
 
             // The first line is parsed but always overwritten by the computed width at the end.
             levelWidth = Int32.Parse(reader.ReadLine());
@@ -338,7 +338,7 @@ namespace Asterism
         /// </summary>
         public static int GetStarsLevel(string filename)
         {
-            StreamReader reader = new StreamReader(TitleContainer.OpenStream(path + filename + ".txt"));
+            using StreamReader reader = new StreamReader(TitleContainer.OpenStream(path + filename + ".txt"));
 
             for(int i = 0; i < 16; i++)
             {

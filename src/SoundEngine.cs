@@ -55,6 +55,7 @@ namespace Asterism
                 sNames.Add(nameAddress[0]);
                 effects.Add(temp);
             }
+            reader.Close();
 
             reader = new StreamReader(TitleContainer.OpenStream(soundPath + "music.txt"));
 
@@ -65,6 +66,7 @@ namespace Asterism
                 mNames.Add(nameAddress[0]);
                 songs.Add(temp);
             }
+            reader.Close();
 
             // Set once after loading so any song started later loops.
             MediaPlayer.IsRepeating = true;
