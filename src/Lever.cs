@@ -94,7 +94,7 @@ namespace Asterism
                             // the platform.
                             foreach (Key key in keys)
                             {
-                                if (key.CollidesOnTop(platform, key.GravityDown ? 10 : -10) && key.Colliding(platform))
+                                if (key.CollidesOnTop(platform) && key.Colliding(platform))
                                 {
                                     key.MoveRight();
                                 }
@@ -102,7 +102,7 @@ namespace Asterism
 
                             foreach (Enemy enemy in enemies)
                             {
-                                if (enemy.CollidesOnTop(platform, enemy.GravityDown ? 10 : -10) && enemy.Colliding(platform))
+                                if (enemy.CollidesOnTop(platform) && enemy.Colliding(platform))
                                 {
                                     enemy.MoveRight();
                                 }
@@ -118,7 +118,7 @@ namespace Asterism
                         {
                             foreach (Key key in keys)
                             {
-                                if (key.CollidesOnTop(platform, key.GravityDown ? 10 : -10) && key.Colliding(platform))
+                                if (key.CollidesOnTop(platform) && key.Colliding(platform))
                                 {
                                     key.MoveLeft();
                                 }
@@ -126,7 +126,7 @@ namespace Asterism
 
                             foreach (Enemy enemy in enemies)
                             {
-                                if (enemy.CollidesOnTop(platform, enemy.GravityDown ? 10 : -10) && enemy.Colliding(platform))
+                                if (enemy.CollidesOnTop(platform) && enemy.Colliding(platform))
                                 {
                                     enemy.MoveLeft();
                                 }
@@ -149,7 +149,7 @@ namespace Asterism
                         {
                             foreach (Key key in keys)
                             {
-                                if (key.CollidesOnTop(platform, key.GravityDown ? 10 : -10) && key.Colliding(platform))
+                                if (key.CollidesOnTop(platform) && key.Colliding(platform))
                                 {
                                     key.MoveUp();
                                 }
@@ -157,7 +157,7 @@ namespace Asterism
 
                             foreach (Enemy enemy in enemies)
                             {
-                                if (enemy.CollidesOnTop(platform, enemy.GravityDown ? 10 : -10) && enemy.Colliding(platform))
+                                if (enemy.CollidesOnTop(platform) && enemy.Colliding(platform))
                                 {
                                     enemy.MoveUp();
                                 }
@@ -169,7 +169,7 @@ namespace Asterism
                         {
                             foreach (Key key in keys)
                             {
-                                if (key.CollidesOnTop(platform, key.GravityDown ? 10 : -10) && key.Colliding(platform))
+                                if (key.CollidesOnTop(platform) && key.Colliding(platform))
                                 {
                                     key.MoveDown();
                                 }
@@ -177,7 +177,7 @@ namespace Asterism
 
                             foreach (Enemy enemy in enemies)
                             {
-                                if (enemy.CollidesOnTop(platform, enemy.GravityDown ? 10 : -10) && enemy.Colliding(platform))
+                                if (enemy.CollidesOnTop(platform) && enemy.Colliding(platform))
                                 {
                                     enemy.MoveDown();
                                 }

@@ -65,8 +65,6 @@ namespace Asterism
         public Rectangle Rect { get { return rect; } }
         //Getter for boolean if colliding with platform should occur
         public bool IgnorePlatform { get { return ignorePlatform; } }
-        //Getter for the direction of gravity, true for down
-        public bool GravityDown { get { return gravityDown; } }
         //Getter and setter for current layer of object
         public int CurrentLayer 
         { 
@@ -125,9 +123,9 @@ namespace Asterism
                 //Check if adjacent
                 if (this.Adjacent(go) && this != go)
                 {
-                    // A fixed speed of 10 toward the surface, negative when gravity is up,
-                    // widens the landing band to 35 pixels past its edge.
-                    if (this.CollidesOnTop(go, gravityDown ? 10 : -10))
+                    // The fixed speed of 10 toward the surface widens the landing band to 35
+                    // pixels past its edge.
+                    if (this.CollidesOnTop(go))
                     {
                         // Any single adjacent object touching from above is enough; later objects
                         // cannot clear the flag.
@@ -226,7 +224,12 @@ namespace Asterism
         }
         //Boolean check determines current gravity and which direction the object is heading
         //velocity is only used when checking for a moving platform
-        public bool CollidesOnTop(Object obj, float veloc = 10)
+        //Without one, a speed of 10 toward the surface: negative when gravity is up
+        public bool CollidesOnTop(Object obj)
+        {
+            return CollidesOnTop(obj, gravityDown ? 10 : -10);
+        }
+        public bool CollidesOnTop(Object obj, float veloc)
         {
             //Check if gravity is pulling down
             if (gravityDown)
