@@ -296,7 +296,7 @@ namespace Asterism
             oldVelocity = velocity;
 
             // ends the appear animation
-            if ((String)sprite.animations[sprite.currentAnimation] == "appear" && sprite.currentFrame == (int)sprite.endFrame[sprite.currentAnimation] - 1)
+            if (sprite.animations[sprite.currentAnimation] == "appear" && sprite.currentFrame == sprite.endFrame[sprite.currentAnimation] - 1)
             {
                 sprite.SetAnimation("stand");
             }
@@ -404,7 +404,7 @@ namespace Asterism
         public void Move(List<Object> collidingObjects, int maxRight)
         {
             bool collideL = false, collideR = false;                    // collision from left and right
-            bool collideBottom = false, collideBottom2 = false;         // collision from top and bottom
+            bool collideBottom = false, collideFloor = false;           // collision from top and bottom
             bool supportBottom = false, supportTop = false;
             bool springUp = false;                                      // collision with spring
             bool collideOnLadder = false;                               // the player is on a ladder
@@ -444,12 +444,12 @@ namespace Asterism
                     }
 
                     // This overload has no distance output. Only a Floor hit here sets
-                    // collideBottom2, which forces onGround even on a ladder.
+                    // collideFloor, which forces onGround even on a ladder.
                     if (CollidesOnTop(o, velocity.Y))
                     {
                         if (o is Floor)
                         {
-                            collideBottom2 = true;
+                            collideFloor = true;
                         }
                     }
                 }
@@ -639,7 +639,7 @@ namespace Asterism
             if (!collideBottom) { onGround = false; }
 
             // Touching the ground
-            if (collideBottom2) { onGround = true; }
+            if (collideFloor) { onGround = true; }
 
             // Hit spring
             if ((springUp && gravityDown && velocity.Y > 0) || (springUp && !gravityDown && velocity.Y < 0))
@@ -658,7 +658,7 @@ namespace Asterism
                     else
                     {
                         rect.Y += 5;
-                        velocity.Y = -1 * ((float)-jumpHeight - 10); // JUMPHEIGHT + 10
+                        velocity.Y = (float)jumpHeight + 10; // JUMPHEIGHT + 10
                     }
                     onGround = false;
                     collideBottom = false;
@@ -756,7 +756,7 @@ namespace Asterism
                         }
                     }
 
-                    if (((String)sprite.animations[sprite.currentAnimation] == "jump") && velocity.Y >= 0)
+                    if (sprite.animations[sprite.currentAnimation] == "jump" && velocity.Y >= 0)
                     {
                         sprite.SetAnimation("fall");
                     }
@@ -770,7 +770,7 @@ namespace Asterism
                 {
                     // A Floor lands the player even on a ladder, while other ground only lands
                     // them off a ladder. Moving up by distTop clears any overlap.
-                    if ((collideBottom && velocity.Y >= 0 && !onLadder) || (collideBottom2 && velocity.Y >= 0))
+                    if ((collideBottom && velocity.Y >= 0 && !onLadder) || (collideFloor && velocity.Y >= 0))
                     {
                         velocity.Y = 0;
                         onGround = true;
@@ -790,7 +790,7 @@ namespace Asterism
                 }
                 else
                 {
-                    if ((collideBottom && velocity.Y <= 0 && !onLadder) || (collideBottom2 && velocity.Y <= 0))
+                    if ((collideBottom && velocity.Y <= 0 && !onLadder) || (collideFloor && velocity.Y <= 0))
                     {
                         velocity.Y = 0;
                         onGround = true;
@@ -800,7 +800,7 @@ namespace Asterism
                     if (keyState.IsKeyDown(Input.jump) && oldKeyState.IsKeyUp(Input.jump) && onGround && !onLadder)
                     {
                         onGround = false;
-                        velocity.Y = -1 * -(float)jumpHeight;
+                        velocity.Y = (float)jumpHeight;
                         rect.Y += 1;
                         jumpTimer = 0;
                         sprite.SetAnimation("jump"); // animation
