@@ -28,7 +28,7 @@ namespace Asterism
         //Check if on the ground
         bool onGround = false;
         //Default direction for initialization of spawned enemy
-        bool defualtDirectionRight = true;
+        bool defaultDirectionRight = true;
         //Only lets this code be run once per for spawned enemy for gravity
         //On Spawn - doonce flips -> Flips -> sets doonce to false
         bool doonce = true;
@@ -112,7 +112,7 @@ namespace Asterism
 
             //Velocity at which particle will go at - makes it go in a radius 
             //originating from the center of the object at casual infintiy speed
-            Vector2 velocity = new Vector2(1 *(float)(random.NextDouble() * 8 - 4), 1.0f*(float)(random.NextDouble() * 8 - 4));
+            Vector2 velocity = new Vector2((float)(random.NextDouble() * 8 - 4), (float)(random.NextDouble() * 8 - 4));
             //Variable for angle of particle
             //Angle at which particle is facing initially
             float angle = 0;
@@ -184,7 +184,6 @@ namespace Asterism
                     // The sign of gravity must agree with gravityDown, because the velocity added
                     // each frame is gravity/10.
                     gravityDown = true;
-                    gravityDown = true;
                     //Declare doonce false by which this code won't be run again and gravity is an initial state
                     doonce = false;
 
@@ -200,7 +199,6 @@ namespace Asterism
                     // Update(List) use velocity <= 0.
                     gravityDown = false;
                     //Declare doonce false by which this code won't be run again and gravity is an initial state
-                    gravityDown = false;
                     // After this one-time pass, layers 0 and 1 never re-sync gravity on later
                     // frames.
                     doonce = false;
@@ -322,7 +320,7 @@ namespace Asterism
                         //Get the spawn position
                         spawnPos = castedAsSpawner.Position;
                         //Initiate the spanwer object
-                        this.spawner = (Spawner)obj;
+                        this.spawner = castedAsSpawner;
                         //Sets the default spawn time if unititzlied
                         if(this.spawnTime == 0)
                         {
@@ -331,7 +329,7 @@ namespace Asterism
                             this.spawnTime = castedAsSpawner.SpawnTime;
                         }
                         //Get the inital direction of the enemy
-                        this.defualtDirectionRight = castedAsSpawner.DefaultDirectionRight;
+                        this.defaultDirectionRight = castedAsSpawner.DefaultDirectionRight;
 
                     }
                 }
@@ -546,7 +544,7 @@ namespace Asterism
                 //Resumes and sets velocity back to zero
                 velocity = 0;
                 //Reset the default direction when just spawning in
-                facingRight = defualtDirectionRight;
+                facingRight = defaultDirectionRight;
                 //Again redundant when yet fully spawned but could be the last time the animation is reset
                 //before sitting on default state
                 sprite.SetAnimation("default");
