@@ -473,7 +473,7 @@ namespace Asterism
                 {
                     Object ob_temp = o;
 
-                    ob_temp.SwapIngorePlatform(wallObjects);
+                    ob_temp.SwapIgnorePlatform(wallObjects);
                 }
             }
 
@@ -588,7 +588,7 @@ namespace Asterism
                 {
                     Object ob_temp = o;
 
-                    ob_temp.SwapIngorePlatform(wallObjects);
+                    ob_temp.SwapIgnorePlatform(wallObjects);
                 }
 
                 if(gravitySwitchEnabled)

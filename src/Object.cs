@@ -55,7 +55,7 @@ namespace Asterism
             // Layer values the rest of the class understands are 0, 1 and 2; any other value is
             // treated like the mirror world by Draw and never changed by Flip.
             currLayer = startLayer;
-            // Platforms start solid; SwapIngorePlatform and TurnOffPlatform are the only shown
+            // Platforms start solid; SwapIgnorePlatform and TurnOffPlatform are the only shown
             // ways this becomes true.
             ignorePlatform = false;
             //Default gravity down
@@ -88,7 +88,7 @@ namespace Asterism
         }
         //Switches if platform will be ignored in order
         //not to get stuck
-        public void SwapIngorePlatform(List<Object> gameObjects)
+        public void SwapIgnorePlatform(List<Object> gameObjects)
         {
             //Check if bottom is colliding to a platform
             bool collidingBottom = false;
@@ -678,7 +678,7 @@ namespace Asterism
             Vector2 position = new Vector2(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
 
             //Randomize the velocity of each particle
-            Vector2 velocity = new Vector2(1 * (float)(random.NextDouble() * 1.5 - .75), 1.0f * (float)(random.NextDouble() * 1.5 - .75));
+            Vector2 velocity = new Vector2((float)(random.NextDouble() * 1.5 - .75), (float)(random.NextDouble() * 1.5 - .75));
             //In degrees.
             //Affects which direction the particle
             //is spun on none of the object have any rotation
