@@ -56,7 +56,7 @@ namespace Asterism
         Texture2D springHeader, summerHeader, autumnHeader, winterHeader;
 
         int worldStars = 0;
-        int s = 0;
+        int collectedWorldStars = 0;
 
         public void Initialize(ContentManager Content, GraphicsDeviceManager graphics)
         {
@@ -123,7 +123,7 @@ namespace Asterism
                 {
                     if( player.IsDead() )
                     {
-                        Platform plat = (Platform)(obj);
+                        Platform plat = (Platform)obj;
                         plat.Reset();
                     }
                 }
@@ -253,7 +253,7 @@ namespace Asterism
                 {
                     if (o is Star)
                     {
-                        stars.Add((Star)(o));
+                        stars.Add((Star)o);
                     }
                 }
 
@@ -363,29 +363,29 @@ namespace Asterism
 
                 levelNum = (levelNum - 1) + (worldNum - 1) * 4;
 
-                int played = 0;
+                int collected = 0;
 
-                List<Star> starplayeds = new List<Star>();
+                List<Star> stars = new List<Star>();
 
                 foreach (Object o in gameObjects)
                 {
                     if (o is Star)
                     {
-                        starplayeds.Add((Star)(o));
+                        stars.Add((Star)o);
                     }
                 }
 
-                for (int i = 0; i < starplayeds.Count; i++)
+                for (int i = 0; i < stars.Count; i++)
                 {
                     if (SavedValues.stars[levelNum][i])
                     {
-                        starplayeds[i].Collect();
-                        played++;
+                        stars[i].Collect();
+                        collected++;
 
                     }
                 }
 
-                player.SetStars(played);
+                player.SetStars(collected);
             }
 
            
@@ -410,11 +410,8 @@ namespace Asterism
 
             gameObjects = ReadLevel.CreateLevel(levelName, ref levelWidth, ref numStars, ref gravitySwitchEnabled, ref cloneEnabled, ref checkPoints, ref floorPieces);
 
-            player = null;
             player = new Player(playerTexture, hatTexture);
 
-            clone = null;
- 
             clone = new Player(playerTexture, hatTexture);
             clone.CurrentLayer = 1;
             
@@ -450,30 +447,26 @@ namespace Asterism
             {
                 foreach (Object o in gameObjects)
                 {
-                    Object ob_temp = o;
-
-                    if (ob_temp is Wall)
+                    if (o is Wall)
                     {
-                        wallObjects.Add(ob_temp);
+                        wallObjects.Add(o);
                     }
                     if (!gravitySwitchEnabled)
                     {
-                        if (!(ob_temp is Floor))
+                        if (!(o is Floor))
                         {
-                            ob_temp.Flip();
+                            o.Flip();
                         }
                     }
                     else
                     {
-                        ob_temp.Flip();
+                        o.Flip();
                     }
                 }
 
                 foreach (Object o in wallObjects)
                 {
-                    Object ob_temp = o;
-
-                    ob_temp.SwapIgnorePlatform(wallObjects);
+                    o.SwapIgnorePlatform(wallObjects);
                 }
             }
 
@@ -561,11 +554,9 @@ namespace Asterism
 
                 foreach (Object o in gameObjects)
                 {
-                    Object ob_temp = o;
-
-                    if( ob_temp is Wall )
+                    if( o is Wall )
                     {
-                        wallObjects.Add(ob_temp);
+                        wallObjects.Add(o);
                     }
                     
 
@@ -573,22 +564,20 @@ namespace Asterism
                     // ceiling.
                     if (!gravitySwitchEnabled)
                     {
-                        if (!(ob_temp is Floor))
+                        if (!(o is Floor))
                         {
-                            ob_temp.Flip();
+                            o.Flip();
                         }
                     }
                     else
                     {
-                        ob_temp.Flip();
+                        o.Flip();
                     }
                 }
 
                 foreach (Object o in wallObjects)
                 {
-                    Object ob_temp = o;
-
-                    ob_temp.SwapIgnorePlatform(wallObjects);
+                    o.SwapIgnorePlatform(wallObjects);
                 }
 
                 if(gravitySwitchEnabled)
@@ -663,7 +652,7 @@ namespace Asterism
             {
                 // Black overlay using transition as alpha; the rectangle follows the camera X so
                 // it covers the visible screen.
-                spriteBatch.Draw(GameConst.blankTexture, new Rectangle((int)cam.pos.X - GameConst.ScreenWidth / 2, (int)(0), GameConst.ScreenWidth, GameConst.ScreenHeight), new Color(0,0,0,transition));
+                spriteBatch.Draw(GameConst.blankTexture, new Rectangle((int)cam.pos.X - GameConst.ScreenWidth / 2, 0, GameConst.ScreenWidth, GameConst.ScreenHeight), new Color(0,0,0,transition));
 
             }
 
@@ -746,25 +735,25 @@ namespace Asterism
             {
                 headerTexture = springHeader;
                 worldStars = w1Stars;
-                s = SavedValues.w1Stars;
+                collectedWorldStars = SavedValues.w1Stars;
             }
             else if (player.DoorLink == "w2l1" && currLevel == "hub")
             {
                 headerTexture = summerHeader;
                 worldStars = w2Stars;
-                s = SavedValues.w2Stars;
+                collectedWorldStars = SavedValues.w2Stars;
             }
             else if (player.DoorLink == "w3l1" && currLevel == "hub")
             {
                 headerTexture = autumnHeader;
                 worldStars = w3Stars;
-                s = SavedValues.w3Stars;
+                collectedWorldStars = SavedValues.w3Stars;
             }
             else if (player.DoorLink == "w4l1" && currLevel == "hub")
             {
                 headerTexture = winterHeader;
                 worldStars = w4Stars;
-                s = SavedValues.w4Stars;
+                collectedWorldStars = SavedValues.w4Stars;
             }
 
             //draw texture
@@ -783,7 +772,7 @@ namespace Asterism
 
                 // Shows the collected stars saved for that world over the total read from its
                 // levels.
-                spriteBatch.DrawString(GameConst.menuFontLarge, s + "/" + worldStars,
+                spriteBatch.DrawString(GameConst.menuFontLarge, collectedWorldStars + "/" + worldStars,
                     new Vector2(GameConst.ScreenWidth / 2 - width / 2 + GameConst.ScreenHeight / 2.5f, headerPos + GameConst.ScreenHeight / 7.25f), Color.Black,
                     0, Vector2.Zero, (float)(GameConst.ScreenHeight / 960.0), SpriteEffects.None, 0);
 

@@ -48,7 +48,7 @@ namespace Asterism.Tests
 
                 Assert.Equal(ReadLevel.GetStarsWorld(4), GameFixture.Get<int>(fixture.World, "worldStars"));
                 Assert.NotEqual(ReadLevel.GetStarsWorld(3), ReadLevel.GetStarsWorld(4));
-                Assert.Equal(2, GameFixture.Get<int>(fixture.World, "s"));
+                Assert.Equal(2, GameFixture.Get<int>(fixture.World, "collectedWorldStars"));
                 Assert.Same(GameFixture.Get<object>(fixture.World, "winterHeader"), GameFixture.Get<object>(fixture.World, "headerTexture"));
             }
             finally
