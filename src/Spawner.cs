@@ -60,8 +60,8 @@ namespace Asterism
             rect.Height = GameConst.ScreenHeight / 24;
 
             // Coordinates are scaled by height alone, so x = 100 becomes 150 on a 720-high screen.
-            rect.Y = (int)(y * (GameConst.ScreenHeight / (double)480));
-            rect.X = (int)(x * (GameConst.ScreenHeight / (double)480));
+            rect.Y = (int)(y * (GameConst.ScreenHeight / 480.0));
+            rect.X = (int)(x * (GameConst.ScreenHeight / 480.0));
 
             this.id = id;
             spawnTime = 100;
@@ -79,16 +79,16 @@ namespace Asterism
             int startLayer,
             int x, int y,
             int id,
-            int st = 100) : base(tex, startLayer)
+            int spawnTime = 100) : base(tex, startLayer)
         {
             rect.Width = (int)(GameConst.ScreenHeight / 5.3);
             rect.Height = GameConst.ScreenHeight / 24;
 
-            rect.Y = (int)(y * (GameConst.ScreenHeight / (double)480));
-            rect.X = (int)(x * (GameConst.ScreenHeight / (double)480));
+            rect.Y = (int)(y * (GameConst.ScreenHeight / 480.0));
+            rect.X = (int)(x * (GameConst.ScreenHeight / 480.0));
 
             this.id = id;
-            spawnTime = st;
+            this.spawnTime = spawnTime;
             defaultRight = true;
 
             Initialize(tex);
@@ -107,8 +107,8 @@ namespace Asterism
             rect.Width = (int)(GameConst.ScreenHeight / 5.3);
             rect.Height = GameConst.ScreenHeight / 24;
 
-            rect.Y = (int)(y * (GameConst.ScreenHeight / (double)480));
-            rect.X = (int)(x * (GameConst.ScreenHeight / (double)480));
+            rect.Y = (int)(y * (GameConst.ScreenHeight / 480.0));
+            rect.X = (int)(x * (GameConst.ScreenHeight / 480.0));
 
             this.id = id;
             spawnTime = 100;
@@ -122,17 +122,17 @@ namespace Asterism
             int startLayer,
             int x, int y,
             int id,
-            int st,
+            int spawnTime,
             bool dir) : base(tex, startLayer)
         {
             rect.Width = (int)(GameConst.ScreenHeight / 5.3);
             rect.Height = GameConst.ScreenHeight / 24;
 
-            rect.Y = (int)(y * (GameConst.ScreenHeight / (double)480));
-            rect.X = (int)(x * (GameConst.ScreenHeight / (double)480));
+            rect.Y = (int)(y * (GameConst.ScreenHeight / 480.0));
+            rect.X = (int)(x * (GameConst.ScreenHeight / 480.0));
 
             this.id = id;
-            spawnTime = st;
+            this.spawnTime = spawnTime;
             defaultRight = dir;
 
             Initialize(tex);
@@ -150,25 +150,25 @@ namespace Asterism
         {
             // Flips the vertical launch when gravity points up, so particles are always thrown
             // against gravity.
-            int tempGravMod = 1;
+            int gravitySign = 1;
             if (!gravityDown)
-                tempGravMod = -1;
+                gravitySign = -1;
 
-            Texture2D tex = GameConst.particleTexture;
-            Vector2 pos = new Vector2(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
+            Texture2D particleTexture = GameConst.particleTexture;
+            Vector2 position = new Vector2(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
             // X speed lies in [-3, 3) and Y in (-12, 0], then Y is multiplied by the gravity sign.
-            Vector2 velo = new Vector2(1 * (float)(random.NextDouble() * 6 - 3), tempGravMod * 1 * (float)(random.NextDouble() * -12));
-            float angl = 0;
-            float angl2 = 0;
+            Vector2 velocity = new Vector2((float)(random.NextDouble() * 6 - 3), gravitySign * (float)(random.NextDouble() * -12));
+            float angle = 0;
+            float angularVelocity = 0;
             // Only the red channel is random, so every particle is a shade between black and full
             // red.
-            Color col = new Color((float)random.NextDouble(), 0, 0);
-            float scale = (float)random.NextDouble() / 2;
+            Color color = new Color((float)random.NextDouble(), 0, 0);
+            float size = (float)random.NextDouble() / 2;
             // Lifetime is 20 to 91 updates, since Next(72) returns 0 to 71.
             int ttl = 20 + random.Next(72);
             bool spin = true;
 
-            particles.Add(new Particle(tex, pos, velo, angl, angl2, col, scale, ttl, spin));
+            particles.Add(new Particle(particleTexture, position, velocity, angle, angularVelocity, color, size, ttl, spin));
         }
 
         public override void Update(bool gd, bool gravEnabled)
@@ -191,12 +191,12 @@ namespace Asterism
         {
             base.Draw(spriteBatch);
             // Particles are drawn in front only when the spawner is on layer 1.
-            bool parFrnt = false;
+            bool particlesInFront = false;
             if (currLayer == 1)
-                parFrnt = true;
+                particlesInFront = true;
 
             for (int i = 0; i < particles.Count; i++)
-                particles[i].Draw(spriteBatch, parFrnt);
+                particles[i].Draw(spriteBatch, particlesInFront);
         }
     }
 }
