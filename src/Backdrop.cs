@@ -30,7 +30,7 @@ namespace Asterism
             // maps exactly to ScreenHeight and the width keeps its proportion. For example, a
             // 1600x800 texture with ScreenHeight 480 gives a ratio of 1.666…, so the width is 960,
             // truncated to an int.
-            layers.Add(new Rectangle(0, 0, (int)((double)tex1.Width / ((double)tex1.Height / (double)GameConst.ScreenHeight)), GameConst.ScreenHeight));
+            layers.Add(new Rectangle(0, 0, (int)(tex1.Width / ((double)tex1.Height / GameConst.ScreenHeight)), GameConst.ScreenHeight));
         }
 
         public Backdrop(Texture2D tex1, Texture2D tex2)
@@ -39,8 +39,8 @@ namespace Asterism
             textures.Add(tex2);
             positions.Add(0);
             positions.Add(0);
-            layers.Add(new Rectangle(0, 0, (int)((double)tex1.Width / ((double)tex1.Height / (double)GameConst.ScreenHeight)), GameConst.ScreenHeight));
-            layers.Add(new Rectangle(0, 0, (int)((double)tex2.Width / ((double)tex2.Height / (double)GameConst.ScreenHeight)), GameConst.ScreenHeight));
+            layers.Add(new Rectangle(0, 0, (int)(tex1.Width / ((double)tex1.Height / GameConst.ScreenHeight)), GameConst.ScreenHeight));
+            layers.Add(new Rectangle(0, 0, (int)(tex2.Width / ((double)tex2.Height / GameConst.ScreenHeight)), GameConst.ScreenHeight));
         }
 
         public Backdrop(Texture2D tex1, Texture2D tex2, Texture2D tex3)
@@ -51,9 +51,9 @@ namespace Asterism
             positions.Add(0);
             positions.Add(0);
             positions.Add(0);
-            layers.Add(new Rectangle(0, 0, (int)((double)tex1.Width / ((double)tex1.Height / (double)GameConst.ScreenHeight)), GameConst.ScreenHeight));
-            layers.Add(new Rectangle(0, 0, (int)((double)tex2.Width / ((double)tex2.Height / (double)GameConst.ScreenHeight)), GameConst.ScreenHeight));
-            layers.Add(new Rectangle(0, 0, (int)((double)tex3.Width / ((double)tex3.Height / (double)GameConst.ScreenHeight)), GameConst.ScreenHeight));
+            layers.Add(new Rectangle(0, 0, (int)(tex1.Width / ((double)tex1.Height / GameConst.ScreenHeight)), GameConst.ScreenHeight));
+            layers.Add(new Rectangle(0, 0, (int)(tex2.Width / ((double)tex2.Height / GameConst.ScreenHeight)), GameConst.ScreenHeight));
+            layers.Add(new Rectangle(0, 0, (int)(tex3.Width / ((double)tex3.Height / GameConst.ScreenHeight)), GameConst.ScreenHeight));
         }
 
         public Backdrop(Texture2D tex1, Texture2D tex2, Texture2D tex3, Texture2D tex4)
@@ -66,10 +66,10 @@ namespace Asterism
             positions.Add(0);
             positions.Add(0);
             positions.Add(0);
-            layers.Add(new Rectangle(0, 0, (int)((double)tex1.Width / ((double)tex1.Height / (double)GameConst.ScreenHeight)), GameConst.ScreenHeight));
-            layers.Add(new Rectangle(0, 0, (int)((double)tex2.Width / ((double)tex2.Height / (double)GameConst.ScreenHeight)), GameConst.ScreenHeight));
-            layers.Add(new Rectangle(0, 0, (int)((double)tex3.Width / ((double)tex3.Height / (double)GameConst.ScreenHeight)), GameConst.ScreenHeight));
-            layers.Add(new Rectangle(0, 0, (int)((double)tex4.Width / ((double)tex4.Height / (double)GameConst.ScreenHeight)), GameConst.ScreenHeight));
+            layers.Add(new Rectangle(0, 0, (int)(tex1.Width / ((double)tex1.Height / GameConst.ScreenHeight)), GameConst.ScreenHeight));
+            layers.Add(new Rectangle(0, 0, (int)(tex2.Width / ((double)tex2.Height / GameConst.ScreenHeight)), GameConst.ScreenHeight));
+            layers.Add(new Rectangle(0, 0, (int)(tex3.Width / ((double)tex3.Height / GameConst.ScreenHeight)), GameConst.ScreenHeight));
+            layers.Add(new Rectangle(0, 0, (int)(tex4.Width / ((double)tex4.Height / GameConst.ScreenHeight)), GameConst.ScreenHeight));
         }
 
         public void Update(double veloc)

@@ -17,11 +17,11 @@ namespace Asterism
         public Door(Texture2D tex, int startLayer, int x, int y, string level) : base(tex, startLayer)
         {
             rect.Width = GameConst.ScreenHeight / 8;
-            rect.Height = (int)(GameConst.ScreenHeight / 7);
+            rect.Height = GameConst.ScreenHeight / 7;
             // Coordinates are in a 480-high layout scaled to the screen, so x = 240 with
             // ScreenHeight 960 becomes 480.
-            rect.Y = (int)(y * ((double)GameConst.ScreenHeight / 480.0));
-            rect.X = (int)(x * ((double)GameConst.ScreenHeight / 480.0));
+            rect.Y = (int)(y * (GameConst.ScreenHeight / 480.0));
+            rect.X = (int)(x * (GameConst.ScreenHeight / 480.0));
             levelLink = level;
 
             sprite = new Animation(tex, 1, 3);

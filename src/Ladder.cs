@@ -14,8 +14,8 @@ namespace Asterism
             rect.Height = GameConst.ScreenHeight / 24;
             // Positions are given for a 480-pixel-high layout and scaled to the real screen
             // height; with ScreenHeight 720, y = 100 becomes 150.
-            rect.Y = (int)(y * ((double)GameConst.ScreenHeight / 480.0));
-            rect.X = (int)(x * ((double)GameConst.ScreenHeight / 480.0));
+            rect.Y = (int)(y * (GameConst.ScreenHeight / 480.0));
+            rect.X = (int)(x * (GameConst.ScreenHeight / 480.0));
 
             sprite = new Animation(tex, 1, 3);
             sprite.AddAnimation(0, 3, "default", -5, 4);

@@ -17,9 +17,9 @@ namespace Asterism
         {
             // These sizes and the scaled position replace whatever the Wall constructor set.
             rect.Width = (int)(GameConst.ScreenHeight / 9.6);
-            rect.Height = (int)(GameConst.ScreenHeight / 3);
-            rect.Y = (int)(y * ((double)GameConst.ScreenHeight / 480.0));
-            rect.X = (int)(x * ((double)GameConst.ScreenHeight / 480.0));
+            rect.Height = GameConst.ScreenHeight / 3;
+            rect.Y = (int)(y * (GameConst.ScreenHeight / 480.0));
+            rect.X = (int)(x * (GameConst.ScreenHeight / 480.0));
 
             sprite = new Animation(tex, 3, 6);
             sprite.AddAnimation(0, 3, "default", -5, 4);

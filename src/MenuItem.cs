@@ -163,10 +163,10 @@ namespace Asterism
                 {
                     // Grid cell times one thirtieth of the screen plus a one-tenth margin; size
                     // scales from an 800 by 480 design.
-                    Rectangle modif = new Rectangle(rect.X * GameConst.ScreenWidth / 30 + GameConst.ScreenWidth / 10 + (int)(offset * ((double)GameConst.ScreenHeight / 480.0)),
+                    Rectangle modif = new Rectangle(rect.X * GameConst.ScreenWidth / 30 + GameConst.ScreenWidth / 10 + (int)(offset * (GameConst.ScreenHeight / 480.0)),
                                 rect.Y * GameConst.ScreenHeight / 30 + GameConst.ScreenHeight / 10,
-                                (int)(rect.Width * ((double)GameConst.ScreenWidth / 800.0)),
-                                (int)(rect.Height * ((double)GameConst.ScreenHeight / 480.0)));
+                                (int)(rect.Width * (GameConst.ScreenWidth / 800.0)),
+                                (int)(rect.Height * (GameConst.ScreenHeight / 480.0)));
 
                     if (!selected)
                     {
