@@ -30,7 +30,7 @@ namespace Asterism
         /// The map is read strictly line by line in a fixed order; each section line is "x" when
         /// empty, otherwise groups split by '.' and values within a group split by ','.
         /// </summary>
-        public static List<Object> CreateLevel(string filename, ref int levelWidth, ref int numStars, ref bool flipGravity, ref bool inlcudeClone, ref List<int> checkpoints, ref List<Floor> floorPieces)
+        public static List<Object> CreateLevel(string filename, ref int levelWidth, ref int numStars, ref bool flipGravity, ref bool includeClone, ref List<int> checkpoints, ref List<Floor> floorPieces)
         {
             List<Object> levelItems = new List<Object>();
             int starCount = 0;
@@ -55,11 +55,11 @@ namespace Asterism
             s = reader.ReadLine();
             if (s == "True")
             {
-                inlcudeClone = true;
+                includeClone = true;
             }
             else
             {
-                inlcudeClone = false;
+                includeClone = false;
             }
 
             // The first floor piece is always added; the second is put on layer 1 and its boolean
@@ -156,8 +156,7 @@ namespace Asterism
                 foreach (String group in groups)
                 {
                     String[] temp = group.Split(new[] { ',' });
-                    Wall wall = new Wall(Content.Load<Texture2D>("SpriteSheets//wall"), Int32.Parse(temp[0]), Int32.Parse(temp[1]), Int32.Parse(temp[2]), bool.Parse(temp[3]));
-                    levelItems.Add(wall);
+                    levelItems.Add(new Wall(Content.Load<Texture2D>("SpriteSheets//wall"), Int32.Parse(temp[0]), Int32.Parse(temp[1]), Int32.Parse(temp[2]), bool.Parse(temp[3])));
                 }
             }
 
@@ -169,8 +168,7 @@ namespace Asterism
                 foreach (String group in groups)
                 {
                     String[] temp = group.Split(new[] { ',' });
-                    WallTop wallt = new WallTop(Content.Load<Texture2D>("SpriteSheets//walltop"), Int32.Parse(temp[0]), Int32.Parse(temp[1]), Int32.Parse(temp[2]));
-                    levelItems.Add(wallt);
+                    levelItems.Add(new WallTop(Content.Load<Texture2D>("SpriteSheets//walltop"), Int32.Parse(temp[0]), Int32.Parse(temp[1]), Int32.Parse(temp[2])));
                 }
             }
 
@@ -351,11 +349,8 @@ namespace Asterism
                 return 0;
             }
 
-            int count;
             // Each '.'-separated group is one star, matching starCount in CreateLevel.
-            count = s.Split(new[] { '.' }).Count();
-
-            return count;
+            return s.Split(new[] { '.' }).Count();
         }
 
         /// <summary>
@@ -365,14 +360,14 @@ namespace Asterism
         public static int GetStarsWorld(int world)
         {
             string w = world.ToString();
-            int sCount = 0;
+            int starCount = 0;
 
             for (int l = 1; l <= 4; l++)
             {
-                sCount += GetStarsLevel("w" + w + "l" + l);
+                starCount += GetStarsLevel("w" + w + "l" + l);
             }
 
-            return sCount;
+            return starCount;
         }
     }
 }
