@@ -32,12 +32,12 @@ namespace Asterism
         {
             for (int i = 0; i < 16; i++)
             {
-                List<bool> dummy = new List<bool>();
+                List<bool> row = new List<bool>();
                 for (int j = 0; j < 10; j++)
                 {
-                    dummy.Add(false);
+                    row.Add(false);
                 }
-                stars.Add(dummy);
+                stars.Add(row);
             }
         }
         public static void Save()
