@@ -128,7 +128,6 @@ namespace Asterism
             this.radius = blurRadius;
             this.amount = blurAmount;
 
-            kernel = null;
             // Holds 2 * radius + 1 taps, one per pixel offset from -radius to +radius; radius 3
             // gives 7 weights, with the centre tap at index 3.
             kernel = new float[radius * 2 + 1];
@@ -170,12 +169,10 @@ namespace Asterism
         /// <param name="textureHeight">Source texture height.</param>
         public void ComputeOffsets(float textureWidth, float textureHeight)
         {
-            offsetsHoriz = null;
             // These arrays must have the same length as the kernel, so ComputeKernel has to run
             // first; otherwise radius is 0 and only a single tap is built.
             offsetsHoriz = new Vector2[radius * 2 + 1];
 
-            offsetsVert = null;
             offsetsVert = new Vector2[radius * 2 + 1];
 
             int index = 0;
