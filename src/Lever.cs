@@ -68,13 +68,11 @@ namespace Asterism
             {
                 if (obj is Key)
                 {
-                    Key key = (Key)obj;
-                    keys.Add(key);
+                    keys.Add((Key)obj);
                 }
                 if (obj is Enemy)
                 {
-                    Enemy enemy = (Enemy)obj;
-                    enemies.Add(enemy);
+                    enemies.Add((Enemy)obj);
                 }
             }
 
