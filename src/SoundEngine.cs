@@ -34,10 +34,10 @@ namespace Asterism
         /// Call each frame with the visible range so PlaySound can skip effects that are off
         /// screen.
         /// </summary>
-        public static void Update(int l, int r)
+        public static void Update(int left, int right)
         {
-            leftBound = l;
-            rightBound = r;
+            leftBound = left;
+            rightBound = right;
 
             MediaPlayer.Volume = (float)(GameConst.musicVolume / 100.0);
             SoundEffect.MasterVolume = (float)(GameConst.soundVolume / 100.0);
