@@ -27,6 +27,9 @@ namespace Asterism
             graphics = new GraphicsDeviceManager(this);
             graphics.PreferredBackBufferWidth = GameConst.ScreenWidth;
             graphics.PreferredBackBufferHeight = GameConst.ScreenHeight;
+            // No depth buffer, as in the pause render target: sprites are layered in the order
+            // they are drawn, whatever their layer depth.
+            graphics.PreferredDepthStencilFormat = DepthFormat.None;
             Content.RootDirectory = "Content";
         }
 

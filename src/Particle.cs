@@ -48,7 +48,7 @@ namespace Asterism
 
         /// <summary>
         /// Draws the whole texture centred on the position; front particles get the nearest layer
-        /// depth.
+        /// depth, which only a batch sorted by depth uses. The game draws in call order.
         /// </summary>
         public void Draw(SpriteBatch spriteBatch, bool front)
         {
