@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -74,6 +75,18 @@ namespace Asterism.Tests
             {
                 World.Update();
             }
+        }
+
+        /// <summary>
+        /// Runs a Game1 frame and reads it back. SDL's offscreen surface keeps its first size, 800
+        /// by 480, so only the frame's lower left 800 by 480 pixels read back.
+        /// </summary>
+        internal Color[] DrawnFrame()
+        {
+            Game.RunOneFrame();
+            var pixels = new Color[GameConst.ScreenWidth * GameConst.ScreenHeight];
+            Game.GraphicsDevice.GetBackBufferData(pixels);
+            return pixels;
         }
 
         internal IEnumerable<T> All<T>() => Objects.OfType<T>();

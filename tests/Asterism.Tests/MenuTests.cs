@@ -64,27 +64,15 @@ namespace Asterism.Tests
             Wait(20);
         }
 
-        /// <summary>
-        /// Runs a frame and reads it back. SDL's offscreen surface keeps its first size, 800 by
-        /// 480, so only the frame's lower left 800 by 480 pixels read back.
-        /// </summary>
-        Color[] Frame()
-        {
-            fixture.Game.RunOneFrame();
-            var pixels = new Color[GameConst.ScreenWidth * GameConst.ScreenHeight];
-            fixture.Game.GraphicsDevice.GetBackBufferData(pixels);
-            return pixels;
-        }
-
         [Fact]
         public void PausingDrawsTheMenuOverABlurredFrame()
         {
             Paused = false;
             // Past the fade-in of the freshly loaded hub
             fixture.Frames(90);
-            Color[] sharp = Frame();
+            Color[] sharp = fixture.DrawnFrame();
             Paused = true;
-            Color[] blurred = Frame();
+            Color[] blurred = fixture.DrawnFrame();
 
             // Down the left edge, below the menu panel, the floor's top edge goes from the clear
             // colour to white in one row when sharp, over several rows when blurred.

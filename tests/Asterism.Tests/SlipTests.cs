@@ -84,10 +84,7 @@ namespace Asterism.Tests
 
             // The burst is drawn too, over the backdrop: green shows in the frame.
             GameFixture.Set(fixture.Game, "paused", false);
-            fixture.Game.RunOneFrame();
-            var pixels = new Color[GameConst.ScreenWidth * GameConst.ScreenHeight];
-            fixture.Game.GraphicsDevice.GetBackBufferData(pixels);
-            Assert.Contains(pixels, c => c.G > c.R + 30 && c.G > c.B + 30);
+            Assert.Contains(fixture.DrawnFrame(), c => c.G > c.R + 30 && c.G > c.B + 30);
         }
 
         [Fact]
